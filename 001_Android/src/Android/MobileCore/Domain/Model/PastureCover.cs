@@ -1,0 +1,9 @@
+namespace DORVIREN.MINDAPasture.Core.Domain.Model
+{
+    public enum PastureCoverStatus
+    {
+        Uploaded,
+        Uploading,
+        Pending
+    }
+}

@@ -1,0 +1,9 @@
+namespace DORVIREN.MINDAPasture.Core.Events
+{
+    public enum PaddocksLoadResult
+    {
+        Error,
+        NoPaddocksLoaded,
+        Success
+    }
+}
