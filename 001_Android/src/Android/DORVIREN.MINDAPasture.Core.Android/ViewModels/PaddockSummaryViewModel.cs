@@ -58,6 +58,11 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
       }
     }
 
+    public DateTime PreviousPastureCoverDate
+    {
+      get { return _paddock.PreviousPastureCoverDate; }
+    }
+
     public string PreviousPastureCoverDisplay
     {
       get { 

@@ -80,6 +80,13 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
 			{
 				switch (_settings.SummarySortOrder)
 				{
+					case PastureApplicationSettings.SortOrder.Name:
+						Paddocks = Paddocks.OrderByDescending(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();
+						break;
+					case PastureApplicationSettings.SortOrder.Time:
+						Paddocks = Paddocks.OrderByDescending(x => x.PreviousPastureCoverDate)
+										   .ThenBy(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();
+						break;
 					case PastureApplicationSettings.SortOrder.LatestCover:
 						Paddocks = Paddocks.OrderByDescending(x => x.CurrentPastureCover.HasValue ? x.CurrentPastureCover : -1)
 										   .ThenBy(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();
@@ -99,6 +106,13 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
 			{
 				switch (_settings.SummarySortOrder)
 				{
+					case PastureApplicationSettings.SortOrder.Name:
+						Paddocks = Paddocks.OrderBy(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();
+						break;
+					case PastureApplicationSettings.SortOrder.Time:
+						Paddocks = Paddocks.OrderBy(x => x.PreviousPastureCoverDate)
+										   .ThenBy(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();
+						break;
 					case PastureApplicationSettings.SortOrder.LatestCover:
 						Paddocks = Paddocks.OrderBy(x => x.CurrentPastureCover.HasValue ? x.CurrentPastureCover : -1)
 										   .ThenBy(p => Regex.Split(p.Name.Replace(" ", ""), "([0-9]+)").Select(convert), new EnumerableComparer<object>()).ToList();

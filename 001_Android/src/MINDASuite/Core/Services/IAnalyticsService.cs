@@ -1,0 +1,7 @@
+namespace DORVIREN.MINDASuite.Core.Services
+{
+    public interface IAnalyticsService
+    {
+        void TrackEvent(string tag, string userId, string herdBpNumber, string action, string label);
+    }
+}

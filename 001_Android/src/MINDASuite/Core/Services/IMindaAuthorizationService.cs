@@ -1,0 +1,9 @@
+namespace DORVIREN.MINDASuite.Core.Services
+{
+    public interface IMindaAuthorizationService
+    {
+        void SignIn();
+        void SignOut();
+        string GetAccessToken();
+    }
+}
