@@ -232,6 +232,9 @@ namespace DORVIREN.MINDAPasture.Android {
 			// aapt resource value: 0x7f020021
 			public const int up_arrow = 2130837537;
 			
+			// aapt resource value: 0x7f020022
+			public const int sync_rotating = 2130837538;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -475,6 +478,102 @@ namespace DORVIREN.MINDAPasture.Android {
 			
 			// aapt resource value: 0x7f05001e
 			public const int tableRow1 = 2131034142;
+			
+			// aapt resource value: 0x7f05004e
+			public const int AuthProgressView = 2131034190;
+			
+			// aapt resource value: 0x7f05004f
+			public const int AveragePastureCover = 2131034191;
+			
+			// aapt resource value: 0x7f050050
+			public const int DayTitleBar = 2131034192;
+			
+			// aapt resource value: 0x7f050051
+			public const int DayTitleLabel = 2131034193;
+			
+			// aapt resource value: 0x7f050052
+			public const int FarmMenuListView = 2131034194;
+			
+			// aapt resource value: 0x7f050053
+			public const int HomeExpandMenuButton = 2131034195;
+			
+			// aapt resource value: 0x7f050054
+			public const int HomeHeaderLabel = 2131034196;
+			
+			// aapt resource value: 0x7f050055
+			public const int HomeSyncButton = 2131034197;
+			
+			// aapt resource value: 0x7f050056
+			public const int HomeVersionText = 2131034198;
+			
+			// aapt resource value: 0x7f050057
+			public const int ImageSortHaAsc = 2131034199;
+			
+			// aapt resource value: 0x7f050058
+			public const int ImageSortHaDesc = 2131034200;
+			
+			// aapt resource value: 0x7f050059
+			public const int ImageSortPaddockAsc = 2131034201;
+			
+			// aapt resource value: 0x7f05005a
+			public const int ImageSortPaddockDesc = 2131034202;
+			
+			// aapt resource value: 0x7f05005b
+			public const int ImageSortTimeAsc = 2131034203;
+			
+			// aapt resource value: 0x7f05005c
+			public const int ImageSortTimeDesc = 2131034204;
+			
+			// aapt resource value: 0x7f05005d
+			public const int OverlayTitle = 2131034205;
+			
+			// aapt resource value: 0x7f05005e
+			public const int PaddocksListView = 2131034206;
+			
+			// aapt resource value: 0x7f05005f
+			public const int PrePostGrazingSummary = 2131034207;
+			
+			// aapt resource value: 0x7f050060
+			public const int SignOutMenu = 2131034208;
+			
+			// aapt resource value: 0x7f050061
+			public const int SignOutUserName = 2131034209;
+			
+			// aapt resource value: 0x7f050062
+			public const int SortHaHeading = 2131034210;
+			
+			// aapt resource value: 0x7f050063
+			public const int SortPaddockHeading = 2131034211;
+			
+			// aapt resource value: 0x7f050064
+			public const int SortTimeHeading = 2131034212;
+			
+			// aapt resource value: 0x7f050065
+			public const int SummaryListView = 2131034213;
+			
+			// aapt resource value: 0x7f050066
+			public const int SummaryRadioButton = 2131034214;
+			
+			// aapt resource value: 0x7f050067
+			public const int SummaryTitlebar = 2131034215;
+			
+			// aapt resource value: 0x7f050068
+			public const int farmListView = 2131034216;
+			
+			// aapt resource value: 0x7f050069
+			public const int farmsLoadingLayoutRoot = 2131034217;
+			
+			// aapt resource value: 0x7f05006a
+			public const int goOnlineButton = 2131034218;
+			
+			// aapt resource value: 0x7f05006b
+			public const int loadingLayoutNote = 2131034219;
+			
+			// aapt resource value: 0x7f05006c
+			public const int noFarmsTextView = 2131034220;
+			
+			// aapt resource value: 0x7f05006d
+			public const int upButton = 2131034221;
 
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -530,6 +629,12 @@ namespace DORVIREN.MINDAPasture.Android {
 			
 			// aapt resource value: 0x7f03000e
 			public const int TermsAndConditions = 2130903054;
+			
+			// aapt resource value: 0x7f03000f
+			public const int FarmSelectionLayout = 2130903055;
+			
+			// aapt resource value: 0x7f030010
+			public const int FarmsMenu = 2130903056;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
