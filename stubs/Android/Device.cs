@@ -278,7 +278,7 @@ namespace Android.Runtime
                 Print(top.BehindView, text, "");
             }
             foreach (var dialog in Dialogs)
-                text.AppendFormat("-- dialog: {0} --\n{1}\n[positive: {2}] [negative: {3}]\n", dialog.Title, dialog.Message, dialog.PositiveText, dialog.NegativeText);
+                text.AppendFormat("-- dialog: {0} --\n{1}\n[positive: {2}]{3}\n", dialog.Title, dialog.Message, dialog.PositiveText, dialog.NegativeText == null ? "" : " [negative: " + dialog.NegativeText + "]");
             return text.ToString();
         }
 

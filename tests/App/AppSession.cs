@@ -11,18 +11,18 @@ namespace DORVIREN.MINDAPasture.Tests.App
     /// </summary>
     public class AppSession : IDisposable
     {
-        public const string Farms = "[{'idField':1,'nameField':'Riverside','ownerNameField':'J Smith','preGrazingTargetField':3000,'postGrazingTargetField':1500,'paddocksField':[" +
-            "{'idField':11,'nameField':'Paddock 1','areaField':2,'walkOrderField':1,'inRotationField':true,'lastRecordedCoversField':[{'coverField':2400,'dateField':'2026-12-01T00:00:00'}]}," +
+        public static readonly string Farms = "[{'idField':1,'nameField':'Riverside','ownerNameField':'J Smith','preGrazingTargetField':3000,'postGrazingTargetField':1500,'paddocksField':[" +
+            "{'idField':11,'nameField':'Paddock 1','areaField':2,'walkOrderField':1,'inRotationField':true,'lastRecordedCoversField':[{'coverField':2400,'dateField':'" + TestEnvironment.Today.AddDays(-3).ToString("s") + "'}]}," +
             "{'idField':12,'nameField':'Paddock 2','areaField':3,'walkOrderField':2,'inRotationField':true},{'idField':13,'nameField':'Back Run','areaField':10,'inRotationField':false}]}," +
-            "{'idField':2,'nameField':'Hilltop','paddocksField':[]}]";
+            "{'idField':2,'nameField':'Hilltop','paddocksField':[]},{'idField':3,'nameField':'Valley','paddocksField':[{'idField':31,'nameField':'Flat','inRotationField':true}]}]";
 
         public readonly string Folder = Directory.CreateTempSubdirectory("minda-app").FullName;
         public readonly StringWriter Output = new StringWriter();
         public Device Device { get; private set; }
 
-        public AppSession(string farms = Farms)
+        public AppSession(string farms = null)
         {
-            TestEnvironment.Serve(farms);
+            TestEnvironment.Serve(farms ?? Farms);
         }
 
         public string Start()

@@ -612,6 +612,7 @@ namespace DORVIREN.MINDAPasture.Android
 
                 FindViewById<TextView>(Resource.Id.HomeHeaderLabel).Text = ViewModel.NavigationTitle;
                 FindViewById<TextView>(Resource.Id.SignOutUserName).Text = Settings.UserDisplayName;
+                FindViewById<TextView>(Resource.Id.TabHelperText).Text = ViewModel.GetBannerText();
             });
         }
         

@@ -58,7 +58,7 @@ namespace DORVIREN.MINDAPasture.Core.Services
         }
 
         /// <summary>
-        /// Replaces the farm's paddocks and its uploaded covers with the API's; a cover pending locally stays.
+        /// Replaces the farm's paddocks, stores the API's covers (a cover pending locally stays) and drops uploaded covers older than them.
         /// </summary>
         public void JustDoIt(int farmId)
         {
@@ -77,8 +77,7 @@ namespace DORVIREN.MINDAPasture.Core.Services
                     InRotation = x.InRotation
                 }).ToList());
 
-                _queryService.DeleteUploadedPastureCovers(DateTime.Now, farmId);
-                _queryService.UpdatePastureCovers(paddocks
+                var covers = paddocks
                     .SelectMany(x => (x.PastureCovers ?? Enumerable.Empty<WebService.DTO.PastureCoverDTO>()).Select(c => new PastureCover
                     {
                         FarmId = farmId,
@@ -89,7 +88,10 @@ namespace DORVIREN.MINDAPasture.Core.Services
                         Cover = c.Cover,
                         Date = c.Date,
                         Status = PastureCoverStatus.Uploaded
-                    })).ToList());
+                    })).ToList();
+                _queryService.UpdatePastureCovers(covers);
+                if (covers.Any())
+                    _queryService.DeleteUploadedPastureCovers(covers.Min(x => x.Date).AddSeconds(-1), farmId);
             }
         }
 
