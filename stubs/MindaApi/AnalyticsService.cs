@@ -17,7 +17,7 @@ namespace MindaApi
         public void TrackEvent(string tag, string userId, string herdBpNumber, string action, string label)
         {
             lock (this)
-                File.AppendAllText(_logFile, string.Format("{0:u} {1} user={2} herd={3} {4} {5}\n", DateTime.Now, tag, userId, herdBpNumber, action, label));
+                File.AppendAllText(_logFile, string.Format("{0:s} {1} user={2} herd={3} {4} {5}\n", DateTime.Now, tag, userId, herdBpNumber, action, label));
         }
     }
 }

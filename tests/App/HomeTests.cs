@@ -176,7 +176,7 @@ namespace DORVIREN.MINDAPasture.Tests.App
             _app.Start();
             _app.Do("dialog positive", "check SummaryRadioButton", "item SummaryListView 0");
 
-            var events = Analytics().Split('\n').Select(x => x.Split(' ').Skip(5).FirstOrDefault()).ToList();
+            var events = Analytics().Split('\n').Select(x => x.Split(' ').Skip(4).FirstOrDefault()).ToList();
             Assert.Equal(new[] { "multiday_farm_walk", "view_tab", "resume_farm_walk" }, events.Take(3));
         }
     }

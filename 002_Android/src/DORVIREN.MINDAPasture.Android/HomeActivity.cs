@@ -423,8 +423,8 @@ namespace DORVIREN.MINDAPasture.Android
             var syncButton = FindViewById<Button>(Resource.Id.HomeSyncButton);
 			syncButton.Click += delegate(object sender, EventArgs args)
 			{		
-				StartSync();
                 _manualSync = true;
+				StartSync();
 			};
 
             var expandMenuButton = FindViewById<Button>(Resource.Id.HomeExpandMenuButton);

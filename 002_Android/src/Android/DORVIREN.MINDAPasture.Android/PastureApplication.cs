@@ -6,7 +6,6 @@ using DORVIREN.MINDAPasture.Core.Services;
 using DORVIREN.MINDAPasture.Core.ViewModels;
 using DORVIREN.MINDAPasture.Core.WebService;
 using DORVIREN.MINDASuite.Core.Android;
-using DORVIREN.MINDASuite.Core.Android.Infrastructure;
 using DORVIREN.MINDASuite.Core.Android.Services;
 using DORVIREN.MINDASuite.Core.Domain;
 using DORVIREN.MINDASuite.Core.Infrastructure;

@@ -3,7 +3,6 @@ using Android.App;
 using Android.OS;
 using DORVIREN.MINDAPasture.Core.Services;
 using DORVIREN.MINDASuite.Core.Android;
-using DORVIREN.MINDASuite.Core.Android.Infrastructure;
 using DORVIREN.MINDASuite.Core.Android.Services;
 using DORVIREN.MINDASuite.Core.Android.Utilities.Events;
 using DORVIREN.MINDASuite.Core.Domain;

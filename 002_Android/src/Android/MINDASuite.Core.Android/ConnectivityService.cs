@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Net;
 
-namespace DORVIREN.MINDASuite.Core.Android.Infrastructure
+namespace DORVIREN.MINDASuite.Core.Android
 {
     public class ConnectivityService
     {

@@ -6,3 +6,7 @@ namespace DORVIREN.MINDASuite.Android.Utilities
 namespace DORVIREN.MINDAPasture.Android.Helpers
 {
 }
+
+namespace DORVIREN.MINDASuite.Core.Android.Infrastructure
+{
+}
