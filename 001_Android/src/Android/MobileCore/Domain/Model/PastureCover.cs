@@ -1,3 +1,6 @@
+using System;
+using SQLite;
+
 namespace DORVIREN.MINDAPasture.Core.Domain.Model
 {
     public enum PastureCoverStatus
@@ -10,9 +13,6 @@ namespace DORVIREN.MINDAPasture.Core.Domain.Model
 
 namespace DORVIREN.MINDAPasture.Core.Domain.Model
 {
-    using System;
-    using SQLite;
-
     /// <summary>
     /// A pasture cover recorded for a paddock on a day: one row per paddock and date, no primary key.
     /// </summary>
