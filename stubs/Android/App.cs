@@ -129,7 +129,7 @@ namespace Android.App
             Device.Current.Dialogs.Remove(this);
             var handler = positive ? _positive : _negative;
             if (handler != null)
-                handler(this, new DialogClickEventArgs(positive ? -1 : -2));
+                handler(this, new DialogClickEventArgs());
         }
 
         public class Builder
@@ -161,11 +161,9 @@ namespace Android.App
 
     public class PendingIntent
     {
-        public Intent Intent { get; private set; }
-
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, int flags)
         {
-            return new PendingIntent { Intent = intent };
+            return new PendingIntent();
         }
     }
 

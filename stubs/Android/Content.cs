@@ -84,12 +84,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public int Which { get; private set; }
-
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
     }
 }
 

@@ -95,7 +95,7 @@ namespace Android.Runtime
         }
 
         /// <summary>Waits until no UI work is queued or running and no thread pool thread has had work for a while.</summary>
-        public void Settle()
+        private void Settle()
         {
             var deadline = DateTime.Now.AddSeconds(20);
             for (int quiet = 0; quiet < 3 && DateTime.Now < deadline; )

@@ -102,11 +102,6 @@ namespace Android.Views
         {
         }
 
-        public static LayoutInflater From(Context context)
-        {
-            return new LayoutInflater(context);
-        }
-
         public View Inflate(int resource, ViewGroup root)
         {
             var device = Device.Current;
@@ -163,11 +158,8 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable
     {
-        public int Alpha { get; private set; } = 255;
-
         public void SetAlpha(int alpha)
         {
-            Alpha = alpha;
         }
     }
 }

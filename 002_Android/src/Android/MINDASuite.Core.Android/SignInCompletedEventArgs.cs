@@ -6,13 +6,11 @@ namespace DORVIREN.MINDASuite.Core.Android.Utilities.Events
     {
         public bool BadAuth { get; private set; }
         public bool Exception { get; private set; }
-        public bool HasAccount { get; private set; }
 
         public SignInCompletedEventArgs(bool badAuth, bool exception, bool hasAccount)
         {
             BadAuth = badAuth;
             Exception = exception;
-            HasAccount = hasAccount;
         }
     }
 }

@@ -15,11 +15,6 @@ namespace DORVIREN.MINDASuite.Core.Infrastructure
             lock (_registered) _registered[typeof(T)] = instance;
         }
 
-        public static T Resolve<T>()
-        {
-            lock (_registered) return (T)_registered[typeof(T)];
-        }
-
         /// <summary>
         /// Sets each public settable property whose type is registered.
         /// </summary>
