@@ -149,6 +149,9 @@ namespace Android.Widget
         {
         }
 
+        // the stand-in shows every row, from the first
+        public int FirstVisiblePosition { get { return 0; } }
+
         public View GetChildAt(int index)
         {
             return index < _rows.Count ? _rows[index] : null;

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Android.Content;
+using DORVIREN.MINDAPasture.Android;
 using DORVIREN.MINDAPasture.Core.WebService;
 using DORVIREN.MINDAPasture.Core.WebService.DTO;
 using DORVIREN.MINDASuite.Core.Domain;
@@ -75,6 +77,12 @@ namespace DORVIREN.MINDAPasture.Tests.App
             Assert.Contains("0. Paddock 1 | 2450 | Uploaded", screen);
             Assert.Contains("notification: MINDA Pasture: 1 pasture cover uploaded", _app.Output.ToString());
             Assert.Contains(Api().GetPaddocks(1)[0].PastureCovers, x => x.Cover == 2450 && x.Date == Today);
+
+            // Home opened again in the same process: the closed one no longer hears the services
+            _app.Do("back");
+            _app.Device.Run(() => _app.Device.StartActivity(new Intent(_app.Device.Application, typeof(HomeActivity))));
+            _app.Do("item PaddocksListView 1", "type PastureCover 2500", "click DoneButton");
+            Assert.Equal(2, _app.Output.ToString().Split("notification:").Length - 1);
         }
 
         [Fact]

@@ -73,6 +73,10 @@ namespace DORVIREN.MINDAPasture.Android
 
         private EventHandler<PaddocksLoadedEventArgs> _paddocksLoadedEventHandler;
         private EventHandler<SignInCompletedEventArgs> _signInEventHandler;
+        private Action _refreshStartHandler, _refreshFailHandler, _refreshSuccessHandler, _refreshSuspendedHandler, _uploadSuspendedHandler;
+        private Action<PastureCover> _uploadStartHandler, _uploadSuccessHandler;
+        private Action<PastureCover, string> _uploadFailHandler;
+        private Action<int> _uploadsCompletedHandler;
 
         private bool _promptForTC = true;
         private bool _promptForAccount = true;
@@ -132,6 +136,7 @@ namespace DORVIREN.MINDAPasture.Android
             {
                 LogHelper.Verbose(TAG, "Got Finish call");                
                 Finish();
+                return;
             }
 
             SetContentView(Resource.Layout.Home);            
@@ -160,6 +165,16 @@ namespace DORVIREN.MINDAPasture.Android
             ViewModel.PaddocksLoadComplete -= _paddocksLoadedEventHandler;
             LogHelper.Info(TAG, "Desubscribing to sign in completed event");
             AccountManagerHelper.SignInCompleted -= _signInEventHandler;
+            LogHelper.Info(TAG, "Desubscribing to service events");
+            PastureApplication.RefreshService.RefreshStart -= _refreshStartHandler;
+            PastureApplication.RefreshService.RefreshFail -= _refreshFailHandler;
+            PastureApplication.RefreshService.RefreshSuccess -= _refreshSuccessHandler;
+            PastureApplication.RefreshService.Suspended -= _refreshSuspendedHandler;
+            PastureApplication.UploadService.UploadStart -= _uploadStartHandler;
+            PastureApplication.UploadService.UploadsCompleted -= _uploadsCompletedHandler;
+            PastureApplication.UploadService.UploadSuccess -= _uploadSuccessHandler;
+            PastureApplication.UploadService.UploadFail -= _uploadFailHandler;
+            PastureApplication.UploadService.Suspended -= _uploadSuspendedHandler;
 
             PastureApplication.RefreshService.Suspend();
             PastureApplication.UploadService.Suspend();
@@ -181,22 +196,22 @@ namespace DORVIREN.MINDAPasture.Android
 
 		protected void RegisterServiceEvents()
 		{	
-			PastureApplication.RefreshService.RefreshStart += delegate {
+			PastureApplication.RefreshService.RefreshStart += _refreshStartHandler = delegate {
 				AnimateSync();
 			};
 			
-			PastureApplication.RefreshService.RefreshFail += delegate {
+			PastureApplication.RefreshService.RefreshFail += _refreshFailHandler = delegate {
 				FinishSyncOnError();
 			};
 
-			PastureApplication.RefreshService.RefreshSuccess += delegate {				
+			PastureApplication.RefreshService.RefreshSuccess += _refreshSuccessHandler = delegate {				
 				FinishSync();
 				
 				// refresh the view model
 				Bind();			
 			};
 			
-			PastureApplication.UploadService.UploadStart += delegate(PastureCover pasturecover) 
+			PastureApplication.UploadService.UploadStart += _uploadStartHandler = delegate(PastureCover pasturecover) 
 			{	
 				LogHelper.Info(TAG, "UploadStart triggered, binding list adaptor");
 				BindRow(pasturecover);
@@ -204,7 +219,7 @@ namespace DORVIREN.MINDAPasture.Android
 				AnimateSync();				
 			};
 			
-			PastureApplication.UploadService.UploadsCompleted += delegate(int numberUploaded) 
+			PastureApplication.UploadService.UploadsCompleted += _uploadsCompletedHandler = delegate(int numberUploaded) 
 			{	
 				if (numberUploaded == 0)
 				{					
@@ -250,24 +265,24 @@ namespace DORVIREN.MINDAPasture.Android
 				
 			};
 
-			PastureApplication.UploadService.UploadSuccess += delegate(PastureCover pasturecover) 
+			PastureApplication.UploadService.UploadSuccess += _uploadSuccessHandler = delegate(PastureCover pasturecover) 
 			{	
 				LogHelper.Info(TAG, "UploadSuccess triggered, binding list adaptor");
 				BindRow(pasturecover);
 			};
 
-			PastureApplication.UploadService.UploadFail += delegate(PastureCover pasturecover, string m) 
+			PastureApplication.UploadService.UploadFail += _uploadFailHandler = delegate(PastureCover pasturecover, string m) 
 			{
 				LogHelper.Info(TAG, "UploadFail triggered, binding list adaptor");
 				BindRow(pasturecover);
 			};
 
-			PastureApplication.RefreshService.Suspended += delegate {
+			PastureApplication.RefreshService.Suspended += _refreshSuspendedHandler = delegate {
 				FinishSyncOnError();
 			};
 
 
-			PastureApplication.UploadService.Suspended += delegate {
+			PastureApplication.UploadService.Suspended += _uploadSuspendedHandler = delegate {
 				FinishSyncOnError();
 			};
 		}
@@ -576,23 +591,26 @@ namespace DORVIREN.MINDAPasture.Android
                 }
 
 				// since the farm walk is ordered consistently, assume that the list component has been partially created and update the farm walk before finding the item.
+                RunOnUiThread(() => {
                 this.ViewModel.LoadFarmWalk(DateTime.Now);
                 this.farmWalkAdapter.Paddocks = this.ViewModel.FarmWalk;                
+                this.farmWalkAdapter.NotifyDataSetChanged();
 
                 for (int i = 0; i < ViewModel.FarmWalk.Count; i++)
                 {
                     if (ViewModel.FarmWalk[i].ID == pastureCover.PaddockId)
                     {
 						var farmWalkList = this.FindViewById<ListView>(Resource.Id.PaddocksListView);
-						var view = farmWalkList.GetChildAt(i);
+						var view = farmWalkList.GetChildAt(i - farmWalkList.FirstVisiblePosition);
 
 						RunOnUiThread(() => {							
-							farmWalkAdapter.GetView(i, view, farmWalkList);
+							if (view != null) farmWalkAdapter.GetView(i, view, farmWalkList);
 						});
 
                         break;
                     }
                 }
+                });
             });
         }
         
@@ -603,10 +621,9 @@ namespace DORVIREN.MINDAPasture.Android
                 return;
             }
             
-            ViewModel.LoadFarmWalk(FarmWalkDate);
-
             RunOnUiThread(() =>
             {
+                ViewModel.LoadFarmWalk(FarmWalkDate);
                 BindPaddocks();
                 BindMenuFarms();
 

@@ -215,6 +215,9 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
                 //Load without blocking
                 LogHelper.Verbose(TAG, "Paddocks already exist for the currently selected farm.");
 
+                _settings.SelectedFarmID = farmID;
+                CurrentFarm = _queryService.GetFarm(farmID);
+
                 RunOnBackgroundThread(() =>
                     {
                         //Refresh Paddocks in the Background
@@ -230,9 +233,6 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
                             OnPaddocksLoaded(false, true, true);
                         }
                     });
-
-                _settings.SelectedFarmID = farmID;
-                CurrentFarm = _queryService.GetFarm(farmID);
             }
             else
             {
