@@ -15,7 +15,6 @@ using DORVIREN.MINDAPasture.Core.Domain;
 using DORVIREN.MINDAPasture.Core.Domain.Model;
 using DORVIREN.MINDAPasture.Core.ViewModels;
 using DORVIREN.MINDASuite.Core.Android.Utilities.Events;
-using DORVIREN.MINDAPasture.Android.Helpers;
 
 namespace DORVIREN.MINDAPasture.Android
 {

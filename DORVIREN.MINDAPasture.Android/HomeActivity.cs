@@ -9,9 +9,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Accounts;
 using Android.Widget;
-using Android.Util;
 using Android.Text;
-using Android.Text.Style;
 using Android.Views;
 using Android.Views.Animations;
 
@@ -19,7 +17,6 @@ using DORVIREN.MINDAPasture.Core.Services;
 using DORVIREN.MINDAPasture.Core.ViewModels;
 using DORVIREN.MINDAPasture.Core.Events;
 using DORVIREN.MINDAPasture.Android.Adapters;
-using DORVIREN.MINDASuite.Android.Utilities;
 using DORVIREN.MINDASuite.Core.Utilities;
 using DORVIREN.MINDASuite.Core.Services;
 using DORVIREN.MINDASuite.Core.Android;
@@ -29,12 +26,9 @@ using DORVIREN.MINDASuite.Core.Infrastructure;
 using DORVIREN.MINDASuite.Core.Domain;
 using DORVIREN.MINDAPasture.Core.Domain;
 using DORVIREN.MINDAPasture.Core.Domain.Model;
-using DORVIREN.MINDASuite.Core.Android.Utilities;
 
 using Com.Slidingmenu.Lib;
 using Com.Slidingmenu.Lib.App;
-
-using DORVIREN.MINDASuite.Core.Android.Infrastructure;
 using DORVIREN.MINDAPasture.Android.Activities;
 
 namespace DORVIREN.MINDAPasture.Android

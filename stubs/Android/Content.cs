@@ -247,18 +247,3 @@ namespace Java.IO
         }
     }
 }
-
-// Namespaces the app imports and uses nothing of.
-namespace Android.Util
-{
-    internal static class Namespace
-    {
-    }
-}
-
-namespace Android.Text.Style
-{
-    internal static class Namespace
-    {
-    }
-}
