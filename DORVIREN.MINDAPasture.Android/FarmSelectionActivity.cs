@@ -84,11 +84,11 @@ namespace DORVIREN.MINDAPasture.Android
 
         private void listView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            var mListView = FindViewById<ListView>(Resource.Id.farmListView);
-            var farm = mListView.Adapter as FarmListAdapter;
+            var listView = FindViewById<ListView>(Resource.Id.farmListView);
+            var adapter = listView.Adapter as FarmListAdapter;
 
             // When an item on the list is clicked we select that farm as the current farm
-            Farm selectedFarm = farm[e.Position];
+            Farm selectedFarm = adapter[e.Position];
             PastureApplicationSettings.SelectedFarmID = selectedFarm.ID;
 
             // Return to parent activity
@@ -151,8 +151,8 @@ namespace DORVIREN.MINDAPasture.Android
                     {
                         LogHelper.Info(TAG, "Populating list adapter");
 
-                        var mListView = FindViewById<ListView>(Resource.Id.farmListView);
-                        mListView.Adapter = new FarmListAdapter(this, ViewModel.Farms);
+                        var listView = FindViewById<ListView>(Resource.Id.farmListView);
+                        listView.Adapter = new FarmListAdapter(this, ViewModel.Farms);
 
                         loadingLayoutRoot.Visibility = ViewStates.Gone;
                         FindViewById<TextView>(Resource.Id.noFarmsTextView).Visibility = ViewStates.Gone;

@@ -265,7 +265,7 @@ namespace DORVIREN.MINDAPasture.Android
 				BindRow(pasturecover);
 			};
 
-			PastureApplication.UploadService.UploadFail += _uploadFailHandler = delegate(PastureCover pasturecover, string m) 
+			PastureApplication.UploadService.UploadFail += _uploadFailHandler = delegate(PastureCover pasturecover, string message) 
 			{
 				LogHelper.Info(TAG, "UploadFail triggered, binding list adaptor");
 				BindRow(pasturecover);
@@ -468,7 +468,7 @@ namespace DORVIREN.MINDAPasture.Android
             Window windowManager = this.Window;
             SlidingMenu.BehindOffset = (int)(windowManager.WindowManager.DefaultDisplay.Width * 0.2);
 
-            SlidingMenu.FindViewById<TextView>(Resource.Id.SignOutMenu).Click += (object a, EventArgs b) =>
+            SlidingMenu.FindViewById<TextView>(Resource.Id.SignOutMenu).Click += (object sender, EventArgs e) =>
             {
                 RunOnUiThread(() =>
                 {
@@ -657,7 +657,7 @@ namespace DORVIREN.MINDAPasture.Android
                     Settings.SummarySortDirection == PastureApplicationSettings.SortDirection.Desc ? ViewStates.Visible : ViewStates.Gone;
 
             FindViewById<TextView>(Resource.Id.AveragePastureCover).Text = ViewModel.Summary.AveragePastureCoverDisplay;
-            FindViewById<TextView>(Resource.Id.PrePostGrazingSummary).Text = ViewModel.Summary.PrePostGrazingDiplay;
+            FindViewById<TextView>(Resource.Id.PrePostGrazingSummary).Text = ViewModel.Summary.PrePostGrazingDisplay;
 
             (FindViewById<RadioButton>(Resource.Id.SummaryRadioButton)).SetText (Html.FromHtml("Summary<br/><small><small>(" + ViewModel.SummaryTabDateMessage+ ")</small></small>"), TextView.BufferType.Spannable);
         }
@@ -737,7 +737,7 @@ namespace DORVIREN.MINDAPasture.Android
             {                
                 var builder = ViewModel.NoInternetConnectionDialog.GetBuilder(
                     this,
-                    (param0, param1) => FarmMenuItem_Click(sender, e)
+                    (s, args) => FarmMenuItem_Click(sender, e)
                 );
                 
                 var dialog = builder.Create();
@@ -770,10 +770,10 @@ namespace DORVIREN.MINDAPasture.Android
 				SuspendServices();
             }
             
-            var pastureCoverID = ((sender as ListView).Adapter).GetItemId(e.Position);
+            var paddockID = ((sender as ListView).Adapter).GetItemId(e.Position);
             
             var intent = new Intent(this, typeof(EnterPastureCoverActivity));            
-            intent.PutExtra(PastureAppConstants.PADDOCK_ID, pastureCoverID.ToString());
+            intent.PutExtra(PastureAppConstants.PADDOCK_ID, paddockID.ToString());
             
             StartActivity(intent);
         }
@@ -900,11 +900,11 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.ContinueYesterdaysFarmWalkDialog.GetBuilder(
                         this,
-                        (param0, param1) => { 
+                        (s, args) => { 
                             ViewModel.ContinueYesterdaysFarmWalk(); 
                             Bind();
                         },
-                        (param0, param1) => { 
+                        (s, args) => { 
                             ViewModel.StartNewFarmWalk(); 
                             Bind();
                         }
@@ -925,8 +925,8 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.SignOutDialog.GetBuilder(
                         this,
-                        (param0, param1) => SignOut(),
-                        (param0, param1) => { }
+                        (s, args) => SignOut(),
+                        (s, args) => { }
                     );
                     
                     _signOutConfirmation = builder.Create();
@@ -944,7 +944,7 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.NoPaddocksDialog.GetBuilder(
                         this,
-                        (param0, param1) => {
+                        (s, args) => {
 						    LogHelper.Verbose(TAG, "Loading Farm selection view");
 
                             // user is not in the selected farm - stop them from seeing this farm again
@@ -970,7 +970,7 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.FarmUnavailableDialog.GetBuilder(
                         this,
-                        (param0, param1) => {
+                        (s, args) => {
                             if (ViewModel.CurrentFarm == null)
                             {
                                 // user is not in the selected farm - stop them from seeing this farm again                                
@@ -994,7 +994,7 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.NoInternetConnectionDialog.GetBuilder(
                         this,
-                        (param0, param1) => {       
+                        (s, args) => {       
                             ThreadPool.QueueUserWorkItem(context => {                      
                                 StartSync();
                             });
@@ -1016,7 +1016,7 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     var builder = ViewModel.MINDAWebErrorLoadingFarmsDialog.GetBuilder(
                         this,
-                        (param0, param1) => {       
+                        (s, args) => {       
                             ThreadPool.QueueUserWorkItem(context => {
 							    _manualSync = true;
                                 StartSync();

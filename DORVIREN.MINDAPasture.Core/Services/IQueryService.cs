@@ -9,15 +9,15 @@ namespace DORVIREN.MINDAPasture.Core.Services
         IEnumerable<Farm> GetAllFarms();
         IEnumerable<Farm> GetAccessFarms();
         void UpdateFarm(Farm farm);
-        void UpdateFarms(IEnumerable<Farm> Farms);
+        void UpdateFarms(IEnumerable<Farm> farms);
         void DeleteAllFarms();
         void DeleteFarm(Farm farm);
-        Farm GetFarm(int PaddockID);
+        Farm GetFarm(int farmId);
         IEnumerable<MenuFarm> GetFarmsForMenu();
         void ClearFarmsAccess();
         void UpdatePaddocks(IEnumerable<Paddock> paddocks);
         List<Paddock> GetAllPaddocksForFarm(int farmID);
-        Paddock GetPaddock(int PaddockKey);
+        Paddock GetPaddock(int paddockId);
 
         bool PaddocksExistForFarm(int farmId);
 

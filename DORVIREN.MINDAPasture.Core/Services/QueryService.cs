@@ -73,14 +73,14 @@ namespace DORVIREN.MINDAPasture.Core.Services
             lock (_lock)  _context.Delete(farm);
         }
 
-        public Farm GetFarm(int ID)
+        public Farm GetFarm(int farmId)
         {
-            lock (_lock) return _context.Find<Farm>(ID);
+            lock (_lock) return _context.Find<Farm>(farmId);
         }
 
-        public Paddock GetPaddock(int PaddockID)
+        public Paddock GetPaddock(int paddockId)
         {
-            lock (_lock) return _context.Find<Paddock>(PaddockID);
+            lock (_lock) return _context.Find<Paddock>(paddockId);
         }
 
         public IEnumerable<MenuFarm> GetFarmsForMenu()

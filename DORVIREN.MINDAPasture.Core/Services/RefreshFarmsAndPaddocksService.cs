@@ -60,7 +60,7 @@ namespace DORVIREN.MINDAPasture.Core.Services
         /// <summary>
         /// Replaces the farm's paddocks, stores the API's covers (a cover pending locally stays) and drops uploaded covers older than them.
         /// </summary>
-        public void JustDoIt(int farmId)
+        public void DownloadPaddocksSync(int farmId)
         {
             lock (_lock)
             {
@@ -103,7 +103,7 @@ namespace DORVIREN.MINDAPasture.Core.Services
             {
                 DownloadFarmsSync();
                 if (_settings.SelectedFarmID != null)
-                    JustDoIt(_settings.SelectedFarmID.Value);
+                    DownloadPaddocksSync(_settings.SelectedFarmID.Value);
             }
             catch (Exception ex)
             {

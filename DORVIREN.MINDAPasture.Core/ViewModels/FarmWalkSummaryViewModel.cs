@@ -30,7 +30,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
 			Calculate ();
 		}
 
-		public string PrePostGrazingDiplay {
+		public string PrePostGrazingDisplay {
 			get {
 				if (_farm == null) {
 					return string.Empty;

@@ -223,7 +223,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
                         //Refresh Paddocks in the Background
                         try
                         {
-                            _refreshService.JustDoIt(farmID);
+                            _refreshService.DownloadPaddocksSync(farmID);
                             OnPaddocksLoaded(true, false, true);
                             LogHelper.Verbose(TAG, "Downloaded paddocks.");
                         }
@@ -243,7 +243,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
                         //Refresh Paddocks - blocking because the farm is not ready yet
                         try
                         {
-                            _refreshService.JustDoIt(farmID);
+                            _refreshService.DownloadPaddocksSync(farmID);
 
                             if (_queryService.PaddocksExistForFarm(farmID))
                             {
@@ -363,8 +363,8 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
             var farmWalk = _queryService.GetFarmWalk(CurrentFarm.ID, yesterday);
             if (farmWalk.Count > 0)
             {
-                var someValue = farmWalk.Count(x => x.InRotation && !x.CurrentPastureCover.HasValue);
-                if (someValue == 0)
+                var paddocksWithoutCover = farmWalk.Count(x => x.InRotation && !x.CurrentPastureCover.HasValue);
+                if (paddocksWithoutCover == 0)
                 {
                     return false;
                 }

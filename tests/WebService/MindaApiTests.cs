@@ -82,12 +82,12 @@ namespace DORVIREN.MINDAPasture.Tests.WebService
             _env.Query.UpdatePastureCover(Cover(2, 21, 2000, date));
             var refresh = new RefreshFarmsAndPaddocksService(_api, _env.Query, _env.Settings);
 
-            refresh.JustDoIt(2);
+            refresh.DownloadPaddocksSync(2);
             Assert.Equal("Paddock 1", Assert.Single(_env.Query.GetAllPaddocksForFarm(2)).Name);
             Assert.Equal(2000, _env.Query.GetPastureCover(21, date).Cover);
 
             _env.Query.UpdatePastureCover(Cover(2, 21, 2000, date, PastureCoverStatus.Uploaded));
-            refresh.JustDoIt(2);
+            refresh.DownloadPaddocksSync(2);
             Assert.Equal(2400, _env.Query.GetPastureCover(21, date).Cover);
         }
     }
