@@ -42,7 +42,7 @@ namespace DORVIREN.MINDAPasture.Android
             
             base.OnCreate(bundle);
 
-            SetContentView(DORVIREN.MINDAPasture.Android.Resource.Layout.FarmSelectionLayout);
+            SetContentView(Resource.Layout.FarmSelectionLayout);
 
             var listView = FindViewById<ListView>(Resource.Id.farmListView);
 

@@ -465,8 +465,7 @@ namespace DORVIREN.MINDAPasture.Android
             
             FindViewById<TextView>(Resource.Id.DayTitleLabel).SetText(Html.FromHtml("<b>" + ViewModel.FarmWalkHeading.Insert(ViewModel.FarmWalkHeading.IndexOf(" "), "</b>")), TextView.BufferType.Spannable);
             
-            Window windowManager = this.Window;
-            SlidingMenu.BehindOffset = (int)(windowManager.WindowManager.DefaultDisplay.Width * 0.2);
+            SlidingMenu.BehindOffset = (int)(Window.WindowManager.DefaultDisplay.Width * 0.2);
 
             SlidingMenu.FindViewById<TextView>(Resource.Id.SignOutMenu).Click += (object sender, EventArgs e) =>
             {
@@ -522,7 +521,7 @@ namespace DORVIREN.MINDAPasture.Android
                 {
                     FindViewById<LinearLayout>(Resource.Id.DayTitleBar).Visibility = ViewStates.Invisible;
                     FindViewById<LinearLayout>(Resource.Id.SummaryTitlebar).Visibility = ViewStates.Visible;
-                    (FindViewById<RadioButton>(Resource.Id.SummaryRadioButton)).SetText (Html.FromHtml("Summary<br/><small><small>(" + ViewModel.SummaryTabDateMessage+ ")</small></small>"), TextView.BufferType.Spannable);
+                    FindViewById<RadioButton>(Resource.Id.SummaryRadioButton).SetText (Html.FromHtml("Summary<br/><small><small>(" + ViewModel.SummaryTabDateMessage+ ")</small></small>"), TextView.BufferType.Spannable);
                 }
             });
         }
@@ -659,7 +658,7 @@ namespace DORVIREN.MINDAPasture.Android
             FindViewById<TextView>(Resource.Id.AveragePastureCover).Text = ViewModel.Summary.AveragePastureCoverDisplay;
             FindViewById<TextView>(Resource.Id.PrePostGrazingSummary).Text = ViewModel.Summary.PrePostGrazingDisplay;
 
-            (FindViewById<RadioButton>(Resource.Id.SummaryRadioButton)).SetText (Html.FromHtml("Summary<br/><small><small>(" + ViewModel.SummaryTabDateMessage+ ")</small></small>"), TextView.BufferType.Spannable);
+            FindViewById<RadioButton>(Resource.Id.SummaryRadioButton).SetText (Html.FromHtml("Summary<br/><small><small>(" + ViewModel.SummaryTabDateMessage+ ")</small></small>"), TextView.BufferType.Spannable);
         }
         
         private void BindMenuFarms()
@@ -770,7 +769,7 @@ namespace DORVIREN.MINDAPasture.Android
 				SuspendServices();
             }
             
-            var paddockID = ((sender as ListView).Adapter).GetItemId(e.Position);
+            var paddockID = (sender as ListView).Adapter.GetItemId(e.Position);
             
             var intent = new Intent(this, typeof(EnterPastureCoverActivity));            
             intent.PutExtra(PastureAppConstants.PADDOCK_ID, paddockID.ToString());
@@ -843,7 +842,8 @@ namespace DORVIREN.MINDAPasture.Android
             StartServices();
 			
 			// resume upload service - user will be fully signed in now.
-			PastureApplication.UploadService.Resume();			PastureApplication.UploadService.ForceNext();
+			PastureApplication.UploadService.Resume();
+			PastureApplication.UploadService.ForceNext();
         }
         
         private void SetCurrentFarm(int selectedFarmID)

@@ -4,7 +4,6 @@ using System.Linq;
 using DORVIREN.MINDAPasture.Core.Domain.Model;
 using DORVIREN.MINDASuite.Core.Utilities;
 using SQLite;
-using Tuple = System.Tuple;
 
 namespace DORVIREN.MINDAPasture.Core.Services
 {

@@ -115,7 +115,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
 					FarmName = _farm.Name,
 					FarmOwnerName = _farm.OwnerName,
 					PaddockId = CurrentPaddock.ID,
-					Cover = _pastureCoverDecimal.HasValue ? _pastureCoverDecimal.Value : (decimal?)null,
+					Cover = _pastureCoverDecimal,
 					Date = _farmWalkDate,
 					Status = PastureCoverStatus.Pending,
 					PaddockName = CurrentPaddock.Name

@@ -41,7 +41,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
 
 		public void LoadFarms() {
 			_refreshService.DownloadFarmsSync ();
-			_farms = (_queryService.GetAccessFarms ()).ToList ();
+			_farms = _queryService.GetAccessFarms ().ToList ();
 		}
 
 		public void SignOut() {

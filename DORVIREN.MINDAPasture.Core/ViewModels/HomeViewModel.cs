@@ -386,8 +386,8 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
             CurrentFarm.LastContinuedFarmWalkDate = CurrentFarm.LastPromptedToContinueFarmWalk = DateTime.Now.Date;
             _queryService.UpdateFarm(CurrentFarm);
 
-			        _uploadService.ForceNext();
-      _analyticsService.TrackEvent(AppConstants.TAG, _settings.UserID, _settings.SelectedHerdBPNumber, "multiday_farm_walk", null);
+            _uploadService.ForceNext();
+            _analyticsService.TrackEvent(AppConstants.TAG, _settings.UserID, _settings.SelectedHerdBPNumber, "multiday_farm_walk", null);
         }
 
         public void StartNewFarmWalk()

@@ -27,8 +27,7 @@ namespace DORVIREN.MINDAPasture.Core.ViewModels
             decimal tmp = _paddock.Area.Value * 10;
             tmp = Math.Truncate(tmp);
             tmp = (tmp / 10);
-            decimal result = Decimal.Round (tmp, 1);
-            return result.ToString ();
+            return Decimal.Round (tmp, 1).ToString ();
           } else {
             return Math.Round (_paddock.Area.Value, 2).ToString ();
           }

@@ -9,10 +9,7 @@ namespace DORVIREN.MINDAPasture.Core.Domain.Model
         Uploading,
         Pending
     }
-}
 
-namespace DORVIREN.MINDAPasture.Core.Domain.Model
-{
     /// <summary>
     /// A pasture cover recorded for a paddock on a day: one row per paddock and date, no primary key.
     /// </summary>
