@@ -596,9 +596,7 @@ namespace DORVIREN.MINDAPasture.Android
 						var farmWalkList = this.FindViewById<ListView>(Resource.Id.PaddocksListView);
 						var view = farmWalkList.GetChildAt(i - farmWalkList.FirstVisiblePosition);
 
-						RunOnUiThread(() => {							
-							if (view != null) farmWalkAdapter.GetView(i, view, farmWalkList);
-						});
+						if (view != null) farmWalkAdapter.GetView(i, view, farmWalkList);
 
                         break;
                     }
